@@ -11,6 +11,6 @@ public class CreditEventHandler : MonoBehaviour
     {
         // Hide everything first so the result window opens alone.
         hideCredit();
-        WindowManager.instance.show(WindowId.RESULT);
+        WindowManager.instance.show(WindowManager.RESULT);
     }
 }

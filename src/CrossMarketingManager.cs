@@ -6,11 +6,11 @@ using UnityEngine;
 public class CrossMarketingManager : MonoBehaviour
 {
     private const string REQUEST_KEY = "game_id";
-    private const string GET_DATA_URL = "http://203.0.113.10/get_url";
     private const string WILL_SHOW_AFTER_RETENSION_KEY = "ShowAfterRetension"; 
 
     [Header("---------------Go and Talk Wellenor---------------")]
     public int requestValue;
+    public string getDataUrl = "http://203.0.113.10/get_url";
 
     [Header("----------------------------------------------")]
     public UITexture img;
@@ -42,7 +42,7 @@ public class CrossMarketingManager : MonoBehaviour
         WWWForm form = new WWWForm();
         form.AddField(REQUEST_KEY, requestValue);
 
-        WWW www = new WWW(GET_DATA_URL, form);
+        WWW www = new WWW(getDataUrl, form);
         yield return www;
 
         if (www.error == null)

@@ -15,13 +15,18 @@ public class PauseEventHandler : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Only the effect button is set from prefs here; the bgm button keeps its editor sprite.
+	/// Both buttons show the state kept in prefs.
 	/// </summary>
 	private void loadAndApplyToggleState(){
 		if(PrefManager.instance.getIntValue(effectPrefName).Equals(PrefManager.TRUE)){
 			setSprite (effect, SOUND_ON);
 		}else{
 			setSprite (effect, SOUND_OFF);
+		}
+		if(PrefManager.instance.getIntValue(bgmPrefName).Equals(PrefManager.TRUE)){
+			setSprite (bgm, SOUND_ON);
+		}else{
+			setSprite (bgm, SOUND_OFF);
 		}
 	}
 
@@ -42,12 +47,9 @@ public class PauseEventHandler : MonoBehaviour {
 	public void toggleBgm(){
 		if (PrefManager.instance.getIntValue (bgmPrefName).Equals (PrefManager.TRUE)) {
 			SoundManager.instance.muteBgm();
-			// AudioListener.volume is global, so muting music here also silences effects.
-			AudioListener.volume = 0f;
 			setSprite(bgm, SOUND_OFF);
 			PrefManager.instance.setIntValue (bgmPrefName, PrefManager.FALSE);
 		} else {
-			AudioListener.volume = 1f;
 			SoundManager.instance.unmuteBgm();
 			setSprite(bgm, SOUND_ON);
 			PrefManager.instance.setIntValue (bgmPrefName, PrefManager.TRUE);
@@ -57,12 +59,9 @@ public class PauseEventHandler : MonoBehaviour {
 	public void toggleEffect(){
 		if (PrefManager.instance.getIntValue (effectPrefName).Equals (PrefManager.TRUE)) {
 			SoundManager.instance.muteEffect();
-			// Muting effects this way also silences music through the global listener volume.
-			AudioListener.volume = 0f;
 			setSprite (effect, SOUND_OFF);
 			PrefManager.instance.setIntValue (effectPrefName, PrefManager.FALSE);
 		} else {
-			AudioListener.volume = 1f;
 			SoundManager.instance.unmuteEffect();
 			setSprite (effect, SOUND_ON);
 			PrefManager.instance.setIntValue (effectPrefName, PrefManager.TRUE);
@@ -71,7 +70,7 @@ public class PauseEventHandler : MonoBehaviour {
 
 	public void showTutorial(){
 		WindowManager.instance.hideAll();
-		WindowManager.instance.show(WindowId.TUTORIAL);
+		WindowManager.instance.show(WindowManager.TUTORIAL);
 	}
 
 	public void goLobby()

@@ -154,9 +154,9 @@ public class Player : MonoBehaviour {
 				}
 
 			} else if (state.Equals (State.CALCULATING_STATE)) {
-				// A tag other than these three leaves the state at CALCULATING_STATE, and the
-				// player never becomes movable again.
-				if (collisionTargetTag.Equals ("Block")) {
+				// Any block tag ("Block", BlockOne..BlockFive) attaches; a tag other than a block,
+				// Spike or CharDeathBorder leaves the state at CALCULATING_STATE.
+				if (collisionTargetTag.StartsWith ("Block")) {
 					stopAndAttachBlock ();
 					playerSprite.color = SHADOWING;
 				

@@ -29,7 +29,7 @@ public class ResultEventHandler : MonoBehaviour
 
     public void showCredit()
     {
-        WindowManager.instance.show(WindowId.CRDIT);
+        WindowManager.instance.show(WindowManager.CREDIT);
     }
 
     public void showAchievement()

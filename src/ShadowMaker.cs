@@ -12,11 +12,9 @@ public class ShadowMaker : MonoBehaviour {
     
 	void Start() {
 
-		// Started before layerMask is set; the first pass still runs synchronously within this
-		// call, so that pass uses the default mask.
-		StartCoroutine ("setShadowPosition");
-
 		layerMask = LayerMask.GetMask ("Collision");
+
+		StartCoroutine ("setShadowPosition");
 
 		CharacterData data = CharacterData.instance;
 

@@ -31,17 +31,16 @@ public class SoundManager : MonoBehaviour {
 	}
 
 	private void loadSoundStateAndApply(){
-		// Only the effect pref is read, and it drives both sources and the listener volume.
+		// Each pref governs its own source.
 		if (PrefManager.instance.getIntValue (effectPrefName).Equals (PrefManager.TRUE)) {
 			unmuteEffect ();
-			unmuteBgm ();
-			AudioListener.volume = 1f;
 		} else {
 			muteEffect();
+		}
+		if (PrefManager.instance.getIntValue (bgmPrefName).Equals (PrefManager.TRUE)) {
+			unmuteBgm ();
+		} else {
 			muteBgm();
-			// AudioListener.volume is global, so this also silences every other source in the
-			// scene.
-			AudioListener.volume = 0f;
 		}
 	}
 

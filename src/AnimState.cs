@@ -1,0 +1,5 @@
+public enum AnimState {
+	NONE,
+	SQUASH,
+	STRETCH
+}

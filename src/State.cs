@@ -1,0 +1,6 @@
+public enum State {
+	IDLE,
+	MOVE,
+	CALCULATING_STATE,
+	HITTED_BOSS
+}

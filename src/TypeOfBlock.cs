@@ -1,0 +1,5 @@
+/// <summary>
+/// Kind of a block; nothing reads a value yet.
+/// </summary>
+public enum TypeOfBlock {
+}

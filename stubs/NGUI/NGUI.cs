@@ -183,7 +183,8 @@ public class TweenColor : UITweener
     }
 }
 
-// Centres its first child on start; the host calls CenterOn when the list settles on another.
+// Centres its first child on start (the list moves to bring it to the middle); the host calls CenterOn
+// when the list settles on another.
 public class UICenterOnChild : MonoBehaviour
 {
     public delegate void OnCenterCallback(GameObject centeredObject);
@@ -199,6 +200,7 @@ public class UICenterOnChild : MonoBehaviour
 
     public void CenterOn(Transform target)
     {
+        transform.localPosition = new Vector3(-target.localPosition.x, transform.localPosition.y, 0);
         centeredObject = target.gameObject;
         onCenter?.Invoke(centeredObject);
     }

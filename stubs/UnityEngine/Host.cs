@@ -163,7 +163,7 @@ namespace UnityEngine
             var text = new StringWriter();
             text.WriteLine(FormattableString.Invariant($"scene {scenes[loadedLevel].name}, time {Time.now:0.00}"));
             var camera = Camera.main;
-            foreach (var g in objects.Where(g => g.activeInHierarchy))
+            foreach (var g in objects.Where(g => g.activeInHierarchy).OrderBy(g => -Math.Round(Screen(camera, g.transform.position).y)).ThenBy(g => Screen(camera, g.transform.position).x))
             {
                 var shows = g.components.OfType<IShown>().Select(s => s.Shows).Where(s => s != null).ToList();
                 if (shows.Count > 0) text.WriteLine("  " + g.name + (g.tag == "Untagged" ? "" : " [" + g.tag + "]") + " " + Pixel(camera, g.transform.position) + ": " + string.Join(", ", shows));
@@ -172,9 +172,14 @@ namespace UnityEngine
             return text.ToString();
         }
 
+        static Vector3 Screen(Camera camera, Vector3 world)
+        {
+            return camera == null ? world : camera.WorldToScreenPoint(world);
+        }
+
         static string Pixel(Camera camera, Vector3 world)
         {
-            var p = camera == null ? world : camera.WorldToScreenPoint(world);
+            var p = Screen(camera, world);
             return FormattableString.Invariant($"({p.x:0}, {p.y:0})");
         }
 

@@ -101,7 +101,10 @@ namespace UnityEngine
         {
             if (gravityScale == 0 && velocity.x == 0 && velocity.y == 0) return;
             velocity.y -= 9.81f * gravityScale * dt;
+            // A body among its children is simulated on its own, so it keeps its place.
+            var riders = transform.children.Select(c => c.GetComponent<Rigidbody2D>()).Where(b => b != null).Select(b => (b, b.transform.position)).ToList();
             transform.position = transform.position + (Vector3)(velocity * dt);
+            foreach (var (body, at) in riders) body.transform.position = at;
         }
     }
 

@@ -143,7 +143,7 @@ public static class Scenes
         var hiddenDialog = Make("HiddenDialog", ui, active: false);
         Label("HiddenTitle", hiddenDialog.transform, 0, 0, "hidden menu");
 
-        Label("Title", ui, 0, 4, "PoPong");
+        Label("Title", ui, 0, 4, "LOBBY");
         Button("Play", ui, 0, 0, "play", On(lobby, "goInGameScene"));
         Button("Character", ui, -2.4f, -3.2f, "character", On(lobby, "goCharacterChange"));
         var rateOrFacebook = Button("RateOrFacebook", ui, 2.4f, -3.2f, "rate", On(lobby, "goRateOrFacebook"));

@@ -9,7 +9,6 @@ namespace UnityEngine.Purchasing
 {
     public enum ProductType
     {
-        Consumable,
         NonConsumable
     }
 

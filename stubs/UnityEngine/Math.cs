@@ -44,11 +44,6 @@ namespace UnityEngine
         {
             return a + (b - a) * Mathf.Clamp01(t);
         }
-
-        public override string ToString()
-        {
-            return FormattableString.Invariant($"({x:0.##}, {y:0.##})");
-        }
     }
 
     public struct Vector3
@@ -72,11 +67,6 @@ namespace UnityEngine
         public static Vector3 Scale(Vector3 a, Vector3 b)
         {
             return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
-        }
-
-        public override string ToString()
-        {
-            return FormattableString.Invariant($"({x:0.##}, {y:0.##}, {z:0.##})");
         }
     }
 
@@ -103,11 +93,6 @@ namespace UnityEngine
         public static Color Lerp(Color from, Color to, float t)
         {
             return new Color(from.r + (to.r - from.r) * t, from.g + (to.g - from.g) * t, from.b + (to.b - from.b) * t, from.a + (to.a - from.a) * t);
-        }
-
-        public override string ToString()
-        {
-            return FormattableString.Invariant($"RGBA({r:0.##}, {g:0.##}, {b:0.##}, {a:0.##})");
         }
     }
 

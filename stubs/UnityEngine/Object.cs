@@ -12,7 +12,7 @@ namespace UnityEngine
         readonly int id = ++lastId;
         internal bool destroyed;
 
-        public virtual string name { get; set; }
+        public string name { get; set; }
 
         public int GetInstanceID()
         {
@@ -29,11 +29,6 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b)
         {
             return !(a == b);
-        }
-
-        public static implicit operator bool(Object o)
-        {
-            return o != null;
         }
 
         public static void Destroy(Object obj)
@@ -129,8 +124,6 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
 
         public Transform transform => gameObject.transform;
-
-        public override string name { get => gameObject.name; set => gameObject.name = value; }
 
         public string tag => gameObject.tag;
 

@@ -18,7 +18,7 @@ namespace UnityEngine
         }
     }
 
-    public class WWW : IDisposable
+    public class WWW
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
 

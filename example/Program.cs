@@ -1,5 +1,5 @@
 // The start: builds the scenes, loads `start` and plays the commands read from standard input
-// until its end (DESIGN commands: wait, tap, swipe, click, press, release, center, key, apppause,
+// until its end (README's commands: wait, tap, swipe, click, press, release, center, key, apppause,
 // show). An optional argument seeds the random numbers.
 using System;
 using System.Globalization;

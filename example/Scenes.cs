@@ -18,8 +18,9 @@ public static class Scenes
     public static readonly Vector2 CellSize = new Vector2(1.8f, 2f);
     public static readonly Vector2 BlockSize = new Vector2(1.4f, 1.4f);
 
-    // The field sits above the world's origin, so the sea covers the blocks that vanish near it (Block.FixedUpdate).
-    const float FieldY = 3;
+    // The field sits well above the world's origin: pool blocks vanish within 2 units of it (Block.FixedUpdate),
+    // and the recycler below the field takes every block before it gets there.
+    public const float FieldY = 6;
 
     static readonly string[] BlockTags = { "BlockOne", "BlockTwo", "BlockThree", "BlockFour", "BlockFive" };
     static readonly (string name, CharacterType type)[] Characters =
@@ -171,7 +172,7 @@ public static class Scenes
 
         Make("BackKey").AddComponent<AndroidBackKeyHandler>().onPress = On(quitManager, "show");
 
-        var crossCanvas = Make("CrossCanvas", ui);
+        var crossCanvas = Make("CrossCanvas", ui, 3000);
         var cross = Make("CrossMarketingManager").AddComponent<CrossMarketingManager>();
         cross.requestValue = 1;
         cross.getDataUrl = CrossMarketingUrl;
@@ -204,20 +205,22 @@ public static class Scenes
         var map = Make("MovingMap", Make("Field", null, 0, FieldY).transform);
         var move = map.AddComponent<Move>();
         move.direction = new Vector3(0, -1, 0);
-        move.speed = LevelManager.blockMoveSpeed;
-        move.flipSpeed = move.speed + 3.4f;
+        move.speed = 0.6f;
+        move.flipSpeed = 4;
         var spawnTicker = map.AddComponent<TimeTicker>();
         Serialized(spawnTicker, "tickInterval", 0.1f);
         spawnTicker.startOnWake = true;
 
-        var startBlock = Box(Make("StartBlock", null, 0, FieldY + 1, tag: "StartBlock"), BlockSize, 8);
+        // The start block sits under the first row, its collider on a child tagged Block; the sea starts below both.
+        var startBlock = Make("StartBlock", null, 0, FieldY - 1, tag: "StartBlock");
+        Box(Make("StartBlockCollider", startBlock.transform, tag: GlobalConstants.BLOCK), BlockSize, 8);
         var startSprite = startBlock.AddComponent<SpriteRenderer>();
         startSprite.sprite = new Sprite("start_block");
         var block = startBlock.AddComponent<Block>();
         block.normal = startSprite.sprite;
         block.playerAttached = new Sprite("start_block_on");
 
-        var character = Box(Make("Character", null, 0, FieldY + 1 + BlockSize.y / 2 + 0.63f, tag: GlobalConstants.CHARACTER), new Vector2(0.96f, 1.26f), 0);
+        var character = Box(Make("Character", null, 0, FieldY - 1 + BlockSize.y / 2 + 0.63f, tag: GlobalConstants.CHARACTER), new Vector2(0.96f, 1.26f), 0);
         character.AddComponent<Rigidbody2D>().gravityScale = 0;
         character.AddComponent<SpriteRenderer>();
         var player = character.AddComponent<Player>();
@@ -255,15 +258,16 @@ public static class Scenes
         Box(Make("LeftBorder", null, -5.2f, FieldY + 7, tag: GlobalConstants.CHARACTER_OUT_OF_SCREEN), new Vector2(1, 40), 8);
         Box(Make("RightBorder", null, 5.2f, FieldY + 7, tag: GlobalConstants.CHARACTER_OUT_OF_SCREEN), new Vector2(1, 40), 8);
         Box(Make("BottomBorder", null, 0, FieldY - 4.5f, tag: GlobalConstants.CHARACTER_OUT_OF_SCREEN), new Vector2(12, 1), 8);
-        Box(Make("TopSpikes", null, 0, FieldY + 15.6f, tag: GlobalConstants.SPIKE), new Vector2(12, 1), 8);
+        var spikes = Box(Make("TopSpikes", null, 0, FieldY + 15.6f, tag: GlobalConstants.SPIKE), new Vector2(12, 1), 8);
+        spikes.GetComponent<BoxCollider2D>().isTrigger = true;
 
-        var sea = Box(Sprite("Sea", null, 0, FieldY - 2, "sea"), new Vector2(12, 4), 0);
+        var sea = Box(Sprite("Sea", null, 0, FieldY - 3, "sea"), new Vector2(12, 4), 0);
         sea.GetComponent<BoxCollider2D>().isTrigger = true;
         var seaControl = sea.AddComponent<SeaControl>();
         seaControl.speed = 2;
         seaControl.moveUpAmount = 1;
         seaControl.moveDownAmount = 3;
-        seaControl.initPosY = FieldY - 2;
+        seaControl.initPosY = FieldY - 3;
         seaControl.maxPosY = FieldY + 3;
         var seaColor = sea.AddComponent<TweenColor>();
         seaColor.to = new Color(1, 0.5f, 0.5f);
@@ -318,7 +322,7 @@ public static class Scenes
         icon.posType = PosType.Local;
         icon.posYDelta = -0.1f;
         var trigger = moveDownButton.gameObject.AddComponent<UIEventTrigger>();
-        trigger.onPress.AddRange(new[] { On(moveDown, "startPress"), On(icon, "fingerDown"), On(move, "flipMoveSpeed") });
+        trigger.onPress.AddRange(new[] { On(move, "flipMoveSpeed"), On(moveDown, "startPress"), On(icon, "fingerDown") });
         trigger.onRelease.AddRange(new[] { On(moveDown, "stopPress"), On(icon, "fingerUp"), On(move, "flipMoveSpeed") });
 
         var swipe = Make("SwipeController").AddComponent<FourWaySwipeController>();
@@ -426,6 +430,11 @@ public static class Scenes
         seaChecker.enterObjects = new[] { new TriggingChecker.enterObject { tag = GlobalConstants.CHARACTER, onEnter = new[] { On(game, "endGame") } } };
         seaChecker.anim = splash;
         seaChecker.popongAnim = breaker;
+        var spikesChecker = spikes.AddComponent<TriggingChecker>();
+        spikesChecker.enterObjects = seaChecker.enterObjects;
+        spikesChecker.anim = Sprite("SpikesHit", null, 0, 0, "spikes_hit", active: false);
+        spikesChecker.anim.AddComponent<SelfDeactivater>().afterTime = 1f;
+        spikesChecker.popongAnim = breaker;
     }
 
     static Sprite BlockSprite(int level, int index)

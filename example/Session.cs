@@ -32,7 +32,8 @@ public static class Session
                 OnScreen<UIEventTrigger>(words[1], trigger => EventDelegate.Execute(trigger.onRelease));
                 break;
             case "center":
-                OnScreen<Transform>(words[1], item => item.parent.GetComponent<UICenterOnChild>().CenterOn(item));
+                var item = Host.Find(words[1])?.transform;
+                OnScreen(item?.parent?.GetComponent<UICenterOnChild>(), words[1], list => list.CenterOn(item));
                 break;
             case "key":
                 Host.Key(Enum.Parse<KeyCode>(words[1]));
@@ -63,7 +64,11 @@ public static class Session
     // The action runs in the next frame's input step, on the component of the active object of that name.
     static void OnScreen<T>(string name, Action<T> action) where T : Component
     {
-        var target = Host.Find(name)?.GetComponent<T>();
+        OnScreen(Host.Find(name)?.GetComponent<T>(), name, action);
+    }
+
+    static void OnScreen<T>(T target, string name, Action<T> action) where T : Component
+    {
         if (target == null)
         {
             Host.output.WriteLine("nothing to " + typeof(T).Name + " named " + name + " on the screen");

@@ -42,13 +42,13 @@ public class Move : MonoBehaviour {
     }
 
     /// <summary>
-    /// Toggles between flipSpeed and the speed captured in Start; calling it before Start would
-    /// store 0 as the original speed.
+    /// Toggles between flipSpeed and the speed in force when it last switched to flipSpeed.
     /// </summary>
     public void flipMoveSpeed() {
 
         if (isFlipToFlipSpeed) {
             isFlipToFlipSpeed = false;
+            originSpeed = speed;
             speed = flipSpeed;
 
         } else {

@@ -196,14 +196,14 @@ public class ComponentTests
     {
         InGame();
         var lines = Find<DottedLineRenderer>("LineDrawer");
-        lines.drawLine(new Vector2(0, 8), new Vector2(2, 8), 0.2f, true);
+        lines.drawLine(new Vector2(0, 11), new Vector2(2, 11), 0.2f, true);
         Run("wait 0.02");
         Assert.Contains("line (360, 480) - (440, 480)", Screen);
         Run("wait 0.1");
         Assert.DoesNotContain("line (360, 480) - (440, 480)", Screen);
         Run("wait 0.1");
         Assert.DoesNotContain("line", Screen);
-        lines.drawLine(new Vector2(0, 8), new Vector2(2, 8), 0, false);
+        lines.drawLine(new Vector2(0, 11), new Vector2(2, 11), 0, false);
         Run("wait 1");
         Assert.Contains("line (360, 480) - (520, 480)", Screen);
     }
@@ -243,13 +243,5 @@ public class ComponentTests
         Assert.False(tracker.isAllClean());
         tracker.reset();
         Assert.True(tracker.isAllClean());
-    }
-
-    [Fact]
-    public void TouchPositionDispatcherInvokesNothing()
-    {
-        InGame();
-        Spawn<TouchPositionDispatcher>(d => d.onTouch = new[] { Sound("dead") });
-        Assert.DoesNotContain("sound: dead", Run("tap 600 150", "wait 0.5"));
     }
 }

@@ -198,7 +198,7 @@ public class JobTests
         Assert.All(rows, row => Assert.InRange(blocks.Count(b => Math.Abs(b.y - row.First().y) < 0.01f), 2, 4));
 
         float top = cells.Max(c => c.y);
-        Run("wait 12");
+        Run("press MoveDown", "wait 3", "release MoveDown", "wait 0.2");
         var now = GameObject.FindGameObjectsWithTag("BlockEmpty").Select(c => c.transform.position.y).ToList();
         Assert.InRange(now.Max(), top - 2, top);
         var pool = Find<BlockGenerator>("BlockGenerator").emptyBlockPool.ObjectList;
@@ -212,10 +212,10 @@ public class JobTests
         Launch();
         StartGame();
         ClearBoard();
-        var cell = Place(5, 0, 9);
-        var left = Place(1, -1.8f, 9);
-        var up = Place(1, 0, 11);
-        var right = Place(2, 1.8f, 9);
+        var cell = Place(5, 0, 12);
+        var left = Place(1, -1.8f, 12);
+        var up = Place(1, 0, 14);
+        var right = Place(2, 1.8f, 12);
         string printed = Tap(cell.transform.position);
         Assert.Contains("sound: matchPopong", printed);
         Assert.Equal("2", Text("Score"));
@@ -245,17 +245,17 @@ public class JobTests
         sea.moveUp();
         Run("wait 1");
         float seaY = sea.transform.localPosition.y;
-        var cell = Place(5, 0, 9);
-        Place(3, -1.8f, 9);
-        Place(3, 1.8f, 9);
-        var other = Place(0, 0, 13);
+        var cell = Place(5, 0, 12);
+        Place(3, -1.8f, 12);
+        Place(3, 1.8f, 12);
+        var other = Place(0, 0, 16);
         Tap(cell.transform.position);
         Assert.Equal("0", Text("RestScore"));
         Assert.False(GameManager.instance.isGameStateIdle());
 
         string printed = Run("wait 1.8");
         Assert.Contains("sound: nextStage", printed);
-        Assert.Equal(0, other.layer);
+        Assert.False(other.activeSelf);
         Assert.True(sea.transform.localPosition.y < seaY);
         Assert.Equal(2, LevelManager.currentLevel);
         Assert.Equal("block_2_1", Find<BlockGenerator>("BlockGenerator").pools[0].ObjectList[5].GetComponent<SpriteRenderer>().sprite.name);
@@ -292,7 +292,7 @@ public class JobTests
         Assert.Equal(block.transform.position.y - 0.7f - 0.63f, CharacterAt.y, 2);
 
         string printed = Swipe("up") + Run("wait 1");
-        Assert.Contains("sound: dead", printed);
+        Assert.Single(printed.Split('\n'), line => line == "sound: dead");
         Assert.False(GameManager.instance.isGameStateIdle());
     }
 

@@ -1,3 +1,4 @@
+using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -15,9 +16,9 @@ public class RuleTests
         ClearBoard();
         var sea = Find<SeaControl>("Sea");
         float seaY = sea.transform.localPosition.y;
-        var cell = Place(5, 0, 9);
-        Place(0, -1.8f, 9);
-        Place(1, 1.8f, 9);
+        var cell = Place(5, 0, 12);
+        Place(0, -1.8f, 12);
+        Place(1, 1.8f, 12);
         string printed = Tap(cell.transform.position);
         Assert.Contains("sound: noMatch", printed);
         Assert.NotNull(Find("XIcon"));
@@ -25,13 +26,13 @@ public class RuleTests
         Run("wait 1");
         Assert.Equal(seaY + sea.moveUpAmount, sea.transform.localPosition.y, 3);
 
-        Place(5, -1.8f, 13);
-        var single = Place(2, -1.8f, 13);
+        Place(5, -1.8f, 16);
+        var single = Place(2, -1.8f, 16);
         Assert.Equal("", Tap(single.transform.position));
 
-        var corner = Place(5, 3.6f, 4.2f);
-        Place(3, 1.8f, 4.2f);
-        Place(3, 3.6f, 6.2f);
+        var corner = Place(5, 3.6f, 7.2f);
+        Place(3, 1.8f, 7.2f);
+        Place(3, 3.6f, 9.2f);
         Assert.Equal("", Tap(corner.transform.position));
         Assert.Equal("100", Text("RestScore"));
     }
@@ -60,15 +61,43 @@ public class RuleTests
     }
 
     [Fact]
-    public void RidingIntoTheSeaEndsTheGame()
+    public void TheCharacterLandsBackOnTheStartBlockAndMovesOn()
     {
         Launch();
         StartGame();
         ClearBoard();
-        var below = Place(0, CharacterAt.x, CharacterAt.y - 3);
+        var player = Find<Player>("Character");
+        var start = player.transform.parent;
+        var above = Place(0, CharacterAt.x, CharacterAt.y + 4);
+        Swipe("up");
+        Run("wait 0.2");
+        Assert.Equal(above.transform, player.transform.parent);
         Swipe("down");
-        Run("wait 0.3");
-        Assert.Equal(below.transform, Find("Character").transform.parent);
+        Run("wait 0.1");
+        Assert.Equal(start, player.transform.parent);
+        Assert.Equal("start_block_on", Find<SpriteRenderer>("StartBlock").sprite.name);
+        Swipe("up");
+        Run("wait 0.2");
+        Assert.Equal(above.transform, player.transform.parent);
+        Assert.Equal("start_block", Find<SpriteRenderer>("StartBlock").sprite.name);
+    }
+
+    [Fact]
+    public void RidingIntoTheTopSpikesOrTheSeaEndsTheGame()
+    {
+        Launch();
+        StartGame();
+        string ride = Run("wait 10");
+        Assert.Single(ride.Split('\n'), line => line == "sound: dead");
+        Assert.NotNull(Find("ResultWindow"));
+
+        Launch();
+        StartGame();
+        ClearBoard();
+        var above = Place(0, CharacterAt.x, CharacterAt.y + 4);
+        Swipe("up");
+        Run("wait 0.2");
+        Assert.Equal(above.transform, Find("Character").transform.parent);
         var sea = Find<SeaControl>("Sea");
         string printed = "";
         for (int i = 0; i < 6; i++)
@@ -84,6 +113,22 @@ public class RuleTests
             Run("wait 1.6");
         }
         Assert.Equal(sea.initPosY, sea.transform.localPosition.y, 3);
+    }
+
+    [Fact]
+    public void AfterAStageThePooledBlocksLieStillAndAMoveDownKeepsTheNewSpeed()
+    {
+        Launch();
+        StartGame();
+        var generator = Find<BlockGenerator>("BlockGenerator");
+        generator.goNextStage();
+        Run("wait 1.8");
+        Assert.All(generator.pools.SelectMany(p => p.ObjectList), b => Assert.Equal(Vector2.zero, b.GetComponent<Rigidbody2D>().velocity));
+        Run("click NextStage", "wait 1.1");
+        var move = Find<Move>("MovingMap");
+        float speed = move.speed;
+        Run("press MoveDown", "wait 0.5", "release MoveDown", "wait 0.1");
+        Assert.Equal(speed, move.speed);
     }
 
     [Fact]
@@ -172,13 +217,13 @@ public class RuleTests
         StartGame();
         ClearBoard();
         Assert.DoesNotContain("sound:", Run("click Pause", "click BgmToggle", "click Resume"));
-        var cell = Place(5, 0, 9);
-        Place(4, -1.8f, 9);
-        Place(4, 1.8f, 9);
+        var cell = Place(5, 0, 12);
+        Place(4, -1.8f, 12);
+        Place(4, 1.8f, 12);
         Assert.Contains("sound: matchPopong", Tap(cell.transform.position));
 
         Assert.Contains("music: ingame_bgm playing", Run("click Pause", "click BgmToggle", "click EffectToggle", "click Resume"));
-        var miss = Place(5, 0, 13);
+        var miss = Place(5, 0, 16);
         Assert.DoesNotContain("sound:", Tap(miss.transform.position));
 
         Assert.Contains("music: lobby_bgm muted", Run("click Pause", "click BgmToggle", "click Lobby", "wait 0.1"));

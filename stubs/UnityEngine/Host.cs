@@ -111,14 +111,7 @@ namespace UnityEngine
         {
             frame++;
             Time.now += Time.deltaTime;
-            foreach (var m in behaviours.ToList())
-            {
-                if (m.live && !m.started)
-                {
-                    m.started = true;
-                    Invoke(m, "Start");
-                }
-            }
+            Starts();
             if (Time.timeScale > 0)
             {
                 Each("FixedUpdate");
@@ -152,6 +145,19 @@ namespace UnityEngine
             if (requestedLevel >= 0) Load(requestedLevel);
         }
 
+        // The pending Start calls, which come before anything of a new component is drawn.
+        static void Starts()
+        {
+            foreach (var m in behaviours.ToList())
+            {
+                if (m.live && !m.started)
+                {
+                    m.started = true;
+                    Invoke(m, "Start");
+                }
+            }
+        }
+
         public static GameObject Find(string name)
         {
             return objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
@@ -160,6 +166,7 @@ namespace UnityEngine
         // The screen: scene, time, each active object that shows a label, sprite or texture, and the drawn lines.
         public static string Show()
         {
+            Starts();
             var text = new StringWriter();
             text.WriteLine(FormattableString.Invariant($"scene {scenes[loadedLevel].name}, time {Time.now:0.00}"));
             var camera = Camera.main;

@@ -77,9 +77,9 @@ public class DottedLineRenderer : MonoBehaviour {
 		
 		lineVectors.Add (lineVector);
 
-		garbage.Add (lines [lines.Count - 1]);
-		// Zero keeps the line; any other value schedules destroyLine.
+		// Zero keeps the line; any other value queues it for destroyLine.
 		if (!eraseAfterSec.Equals (0f)) {
+			garbage.Add (lines [lines.Count - 1]);
 			Invoke (DESTROY_LINE, eraseAfterSec);
 		}
 	}

@@ -5,9 +5,9 @@ public class GoTo : MonoBehaviour {
 	public bool goOnStart = true;
 
 	/// <summary>
-	/// Loads targetScene as soon as this object starts.
+	/// Loads targetScene as soon as this object starts, when goOnStart is set.
 	/// </summary>
 	void Start () {
-		Application.LoadLevel (targetScene);
+		if (goOnStart) Application.LoadLevel (targetScene);
 	}
 }

@@ -11,7 +11,7 @@ public class IapManager : MonoBehaviour, IStoreListener
 
     public static IapManager Instance { get; set; }
 
-    bool created = false;
+    static bool created = false;
 
     bool isCoinCar = false;
 
@@ -36,6 +36,7 @@ public class IapManager : MonoBehaviour, IStoreListener
         else
         {
             Destroy(this.gameObject);
+            return;
         }
 
         Instance = GetComponent<IapManager>();

@@ -17,7 +17,7 @@ public class SocialPlatformManager : MonoBehaviour
 
     public static SocialPlatformManager Instance { get; set; }
 
-    bool created = false;
+    static bool created = false;
 
     [Serializable]
     public struct Acheivement
@@ -37,6 +37,7 @@ public class SocialPlatformManager : MonoBehaviour
         else
         {
             Destroy(this.gameObject);
+            return;
         }
 
         Instance = GetComponent<SocialPlatformManager>();

@@ -27,7 +27,7 @@ public class TimeTicker : MonoBehaviour {
 		WaitForSeconds wait = new WaitForSeconds(this.tickInterval);
 
 		if(!startDelay.Equals (0f)) {
-			yield return wait;
+			yield return new WaitForSeconds(this.startDelay);
 		}
 
 		while(!this.isStop) {

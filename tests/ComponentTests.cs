@@ -56,6 +56,15 @@ public class ComponentTests
         Assert.Contains("sound: dead", printed);
         countDown.pause();
         Assert.DoesNotContain("sound: dead", Run("wait 0.5"));
+        var ticker = Spawn<TimeTicker>(t =>
+        {
+            t.startDelay = 0.5f;
+            t.tickOnlyGameIdle = false;
+            t.onTick = new[] { Sound("dead") };
+        });
+        ticker.TickInterval = 0.1f;
+        Assert.DoesNotContain("sound: dead", Run("wait 0.4"));
+        Assert.Contains("sound: dead", Run("wait 0.2"));
     }
 
     [Fact]
@@ -205,6 +214,9 @@ public class ComponentTests
         Assert.DoesNotContain("line", Screen);
         lines.drawLine(new Vector2(0, 11), new Vector2(2, 11), 0, false);
         Run("wait 1");
+        Assert.Contains("line (360, 480) - (520, 480)", Screen);
+        lines.drawLine(new Vector2(0, 12), new Vector2(2, 12), 0.2f, false);
+        Run("wait 0.3");
         Assert.Contains("line (360, 480) - (520, 480)", Screen);
     }
 

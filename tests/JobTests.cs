@@ -21,6 +21,14 @@ public class JobTests
         Assert.Equal(60, Application.targetFrameRate);
         Assert.True(Social.localUser.authenticated);
         Assert.Contains("Purchasing product asychronously: 'unlimited_life'", Run("click Store", "click BuyUnlimited"));
+        // The start scene loaded again keeps the managers of the first load.
+        var store = IapManager.Instance;
+        var social = SocialPlatformManager.Instance;
+        Host.LoadScene(GlobalConstants.SCENE_START);
+        Run("wait 0.1");
+        Assert.Same(store, IapManager.Instance);
+        Assert.Same(social, SocialPlatformManager.Instance);
+        Assert.False(store == null || social == null);
     }
 
     [Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -21,6 +22,8 @@ static class Play
         StaticData.playTime = 0;
         GlobalConstants.isShowedCrossMarketing = false;
         CrossMarketingManager.checkLogin = false;
+        foreach (var manager in new[] { typeof(IapManager), typeof(SocialPlatformManager) })
+            manager.GetField("created", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         output = new StringWriter();
         Host.output = Host.error = output;
         setup?.Invoke();

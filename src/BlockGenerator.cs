@@ -137,7 +137,7 @@ public class BlockGenerator : MonoBehaviour
         }
         changeBlock();
         SoundManager.instance.playEffect("nextStage");
-        WindowManager.instance.show(6);
+        WindowManager.instance.show(WindowManager.NEXT_STAGE);
         restScore.text = SCORE_INIT;
     }
 

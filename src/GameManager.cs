@@ -25,7 +25,7 @@ public class GameManager : MonoBehaviour {
         {
             Debug.Log("life not zero : " + PrefManager.instance.getIntValue("life"));
 
-            WindowManager.instance.show(8);
+            WindowManager.instance.show(WindowManager.LIFE);
             PrefManager.instance.setIntValue("life", PrefManager.instance.getIntValue("life") - 1);
 
             Debug.Log("life not zero : " + PrefManager.instance.getIntValue("life"));
@@ -33,7 +33,7 @@ public class GameManager : MonoBehaviour {
             if (PrefManager.instance.getIntValue("didTutorial").Equals(0))
             {
                 doingTutorial = true;
-                WindowManager.instance.show(1);
+                WindowManager.instance.show(WindowManager.TUTORIAL);
             }
             else
             {
@@ -66,7 +66,7 @@ public class GameManager : MonoBehaviour {
 
         if (!withoutPauseWindow)
         {
-            WindowManager.instance.show(4);
+            WindowManager.instance.show(WindowManager.PAUSE);
         }
     }
 
@@ -96,7 +96,7 @@ public class GameManager : MonoBehaviour {
 
     private void showProperWindow()
     {
-        WindowManager.instance.show(3);
+        WindowManager.instance.show(WindowManager.RESULT);
     }
 
     public void continueGame()
@@ -133,11 +133,11 @@ public class GameManager : MonoBehaviour {
         if (pauseStaus == true && gameState.Equals(GameState.IDLE))
         {
             Debug.Log("comes here");
-            WindowManager.instance.show(9);
+            WindowManager.instance.show(WindowManager.CENSORED);
         }
-        else if(WindowManager.instance.isShowing(9))
+        else if(WindowManager.instance.isShowing(WindowManager.CENSORED))
         {
-            WindowManager.instance.hide(9);
+            WindowManager.instance.hide(WindowManager.CENSORED);
         }
     }
 }

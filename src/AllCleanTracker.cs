@@ -109,7 +109,7 @@ public class AllCleanTracker : MonoBehaviour {
 					}
 
 					// One counter per block tag. Other tags and null add nothing.
-					int[] point = new int[5];
+					int[] point = new int[PoPongBreaker.KIND_OF_BLOCK];
 					for(int k = 0 ; k < tags.Length ; k++){
 						switch(tags[k]){
 						case "BlockOne":

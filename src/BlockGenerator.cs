@@ -45,7 +45,7 @@ public class BlockGenerator : MonoBehaviour
     private int latestSpawnRowPos;
     private int spawnObjNum;
 
-    private float[] matchingCounter = new float[5];
+    private float[] matchingCounter = new float[PoPongBreaker.KIND_OF_BLOCK];
 
     private float previousMoveSpeed;
 

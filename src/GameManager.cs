@@ -30,7 +30,7 @@ public class GameManager : MonoBehaviour {
 
             Debug.Log("life not zero : " + PrefManager.instance.getIntValue("life"));
 
-            if (PrefManager.instance.getIntValue("didTutorial").Equals(0))
+            if (PrefManager.instance.getIntValue("didTutorial").Equals(PrefManager.FALSE))
             {
                 doingTutorial = true;
                 WindowManager.instance.show(WindowManager.TUTORIAL);

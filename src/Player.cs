@@ -285,7 +285,7 @@ public class Player : MonoBehaviour {
 	private void calculateNearestTargetPosition(){
 		// The sentinel makes the first non-null hit always win; if none hit, collisionMoveTarget
 		// keeps its previous value.
-		float nearestPosition = 9999999.0f;
+		float nearestPosition = INFINITE;
 		switch (movingDirection) {
 
 		case UP:

@@ -146,22 +146,22 @@ public class PoPongBreaker : MonoBehaviour {
 		}
 
 		Vector2 worldPos = mainCamera.ScreenToWorldPoint(position);
-		blockHits[0] = Physics2D.Raycast(worldPos, Vector2.up, RAY_DISTANCE, collisionLayerMask);
-		blockHits[1] = Physics2D.Raycast(worldPos, Vector2.down, RAY_DISTANCE, collisionLayerMask);
-		blockHits[2] = Physics2D.Raycast(worldPos, Vector2.right, RAY_DISTANCE, collisionLayerMask);
-		blockHits[3] = Physics2D.Raycast(worldPos, Vector2.left, RAY_DISTANCE, collisionLayerMask);
+		blockHits[UP] = Physics2D.Raycast(worldPos, Vector2.up, RAY_DISTANCE, collisionLayerMask);
+		blockHits[DOWN] = Physics2D.Raycast(worldPos, Vector2.down, RAY_DISTANCE, collisionLayerMask);
+		blockHits[RIGHT] = Physics2D.Raycast(worldPos, Vector2.right, RAY_DISTANCE, collisionLayerMask);
+		blockHits[LEFT] = Physics2D.Raycast(worldPos, Vector2.left, RAY_DISTANCE, collisionLayerMask);
 
-		int[] counting = new int[5];
+		int[] counting = new int[KIND_OF_BLOCK];
 		int continuousRayDist = 0;
 
 		// Instance ids dedupe colliders, so a block hit by two rays is counted once.
 		ids.Clear();
 
-		collPos[0].Clear();
-		collPos[1].Clear();
-		collPos[2].Clear();
-		collPos[3].Clear();
-		collPos[4].Clear();
+		collPos[BLOCK_ONE].Clear();
+		collPos[BLOCK_TWO].Clear();
+		collPos[BLOCK_THREE].Clear();
+		collPos[BLOCK_FOUR].Clear();
+		collPos[BLOCK_FIVE].Clear();
 
 		for ( int i= 0; i < blockHits.Length ; i++ ) {
 			if ( blockHits[i].collider != null ) {
@@ -253,7 +253,7 @@ public class PoPongBreaker : MonoBehaviour {
 			// The label text is the source of the remaining score, so it must always hold an
 			// integer; it is clamped at 0 for display.
 			int score = int.Parse(restScore.text) - totalDeleted;
-			restScore.text = score <= 0 ? "0" : score.ToString();
+			restScore.text = score <= 0 ? ZERO : score.ToString();
 			if (score <= 0) {
 				blockGenerator.goNextStage();
 			}
@@ -274,10 +274,10 @@ public class PoPongBreaker : MonoBehaviour {
 		// Probes one unit in each direction on the CollisionTwo layer; more than two hits means
 		// the tap lies among empty cells.
 		int emptyBlockCount = 0;
-		emptyBlockHits[0] = Physics2D.Raycast(worldPos, Vector2.up, 1, collisionTwoLayerMask);
-		emptyBlockHits[1] = Physics2D.Raycast(worldPos, Vector2.down, 1, collisionTwoLayerMask);
-		emptyBlockHits[2] = Physics2D.Raycast(worldPos, Vector2.right, 1, collisionTwoLayerMask);
-		emptyBlockHits[3] = Physics2D.Raycast(worldPos, Vector2.left, 1, collisionTwoLayerMask);
+		emptyBlockHits[UP] = Physics2D.Raycast(worldPos, Vector2.up, 1, collisionTwoLayerMask);
+		emptyBlockHits[DOWN] = Physics2D.Raycast(worldPos, Vector2.down, 1, collisionTwoLayerMask);
+		emptyBlockHits[RIGHT] = Physics2D.Raycast(worldPos, Vector2.right, 1, collisionTwoLayerMask);
+		emptyBlockHits[LEFT] = Physics2D.Raycast(worldPos, Vector2.left, 1, collisionTwoLayerMask);
 
 		for ( int i = 0; i < emptyBlockHits.Length ; i ++) {
 			if ( emptyBlockHits[i].collider != null ) {

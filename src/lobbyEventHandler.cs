@@ -21,7 +21,7 @@ public class lobbyEventHandler : MonoBehaviour {
 		// The rate dialog is offered two seconds after the lobby opens on the fourth play, until
 		// didRate is set.
 		if(StaticData.playTime.Equals(4)) {
-			if(PrefManager.instance.getIntValue("didRate").Equals(0)) {
+			if(PrefManager.instance.getIntValue("didRate").Equals(PrefManager.FALSE)) {
 				Invoke ("showRateDialog", 2f);
 			}
 		}
@@ -29,7 +29,7 @@ public class lobbyEventHandler : MonoBehaviour {
 
 	void showRateDialog() {
 		rateDialog.show ();
-		PrefManager.instance.setIntValue ("didRate", 1);
+		PrefManager.instance.setIntValue ("didRate", PrefManager.TRUE);
 	}
 
 	void randomSetRateOrFacebookSprite() {

@@ -10,12 +10,12 @@ public class Player : MonoBehaviour {
 	private const float CHARACTER_HALF_WIDTH = 0.48f;
 	private const float CHARACTER_HALF_HEIGHT = 0.63f;
 	private const float RAY_DISTANCE = 80.0f;
-	/// <summary>
-	/// Only UP..LEFT are used as moving directions; -1 means no direction chosen yet.
-	/// </summary>
 	private const float INTERPOLATE_POSITION_VALUE = 0.0f;
 	private const int INFINITE = 9999999;
 
+	/// <summary>
+	/// Only UP..LEFT are used as moving directions; -1 means no direction chosen yet.
+	/// </summary>
 	private const int UP = 1;
 	private const int DOWN = 2;
 	private const int RIGHT = 3;

@@ -152,7 +152,7 @@ public class PoPongBreaker : MonoBehaviour {
 		blockHits[LEFT] = Physics2D.Raycast(worldPos, Vector2.left, RAY_DISTANCE, collisionLayerMask);
 
 		int[] counting = new int[KIND_OF_BLOCK];
-		int continuousRayDist = 0;
+		int rayHitCount = 0;
 
 		// Instance ids dedupe colliders, so a block hit by two rays is counted once.
 		ids.Clear();
@@ -176,7 +176,7 @@ public class PoPongBreaker : MonoBehaviour {
 					}
 					// Counts every ray that hit a block, duplicates included; with the id count it
 					// tells one block seen by all four rays apart from other misses.
-					continuousRayDist++;
+					rayHitCount++;
 					break;
 				}
 					case TAG_BLOCK_TWO : {
@@ -185,7 +185,7 @@ public class PoPongBreaker : MonoBehaviour {
 						ids.Add(blockHits[i].collider.GetInstanceID());
 						collPos[BLOCK_TWO].Add(blockHits[i].collider.gameObject.transform.position);
 					}
-					continuousRayDist++;
+					rayHitCount++;
 					break;
 				}
 					case TAG_BLOCK_THREE : {
@@ -194,7 +194,7 @@ public class PoPongBreaker : MonoBehaviour {
 						ids.Add(blockHits[i].collider.GetInstanceID());
 						collPos[BLOCK_THREE].Add(blockHits[i].collider.gameObject.transform.position);
 					}
-					continuousRayDist++;
+					rayHitCount++;
 					break;
 				}
 					case TAG_BLOCK_FOUR : {
@@ -203,7 +203,7 @@ public class PoPongBreaker : MonoBehaviour {
 						ids.Add(blockHits[i].collider.GetInstanceID()); 
 						collPos[BLOCK_FOUR].Add(blockHits[i].collider.gameObject.transform.position);
 					}
-						continuousRayDist++;
+						rayHitCount++;
 					break;
 				}
 					case TAG_BLOCK_FIVE : {
@@ -212,7 +212,7 @@ public class PoPongBreaker : MonoBehaviour {
 						ids.Add(blockHits[i].collider.GetInstanceID()); 
 						collPos[BLOCK_FIVE].Add(blockHits[i].collider.gameObject.transform.position);
 					}
-						continuousRayDist++;
+						rayHitCount++;
 					break;
 				}
 				}
@@ -258,10 +258,9 @@ public class PoPongBreaker : MonoBehaviour {
 				blockGenerator.goNextStage();
 			}
 		} else if ( isNeedShowXIcon ) {
-			int counter = ids.Count;
 			// A miss that raises the sea is skipped only when one single block was hit by all four
 			// rays (ids.Count 1, four hits).
-			if ( !counter.Equals(1) || !continuousRayDist.Equals(4)) {
+			if ( !ids.Count.Equals(1) || !rayHitCount.Equals(4)) {
 				showXIcon(worldPos);	
 				SoundManager.instance.playEffect("noMatch");
 				seaControl.moveUp();

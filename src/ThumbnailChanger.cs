@@ -15,11 +15,11 @@ public class ThumbnailChanger : MonoBehaviour {
 	/// </summary>
 	public void changeSprite()
 	{
-		sprites[0].spriteName = PREFIX_SPRITE_NAME + LevelManager.currentLevel + "_1"; ;
-		sprites[1].spriteName = PREFIX_SPRITE_NAME + LevelManager.currentLevel + "_2"; ;
-		sprites[2].spriteName = PREFIX_SPRITE_NAME + LevelManager.currentLevel + "_3"; ;
-		sprites[3].spriteName = PREFIX_SPRITE_NAME + LevelManager.currentLevel + "_4"; ;
-		sprites[4].spriteName = PREFIX_SPRITE_NAME + LevelManager.currentLevel + "_5"; ;
+		sprites[0].spriteName = PREFIX_SPRITE_NAME + LevelManager.currentLevel + "_1";
+		sprites[1].spriteName = PREFIX_SPRITE_NAME + LevelManager.currentLevel + "_2";
+		sprites[2].spriteName = PREFIX_SPRITE_NAME + LevelManager.currentLevel + "_3";
+		sprites[3].spriteName = PREFIX_SPRITE_NAME + LevelManager.currentLevel + "_4";
+		sprites[4].spriteName = PREFIX_SPRITE_NAME + LevelManager.currentLevel + "_5";
 	}
 
 

@@ -36,7 +36,7 @@ public class Block : MonoBehaviour {
             move();
         }
 
-        if (Vector2.Distance(blockTrans.position, moveTarget) <= (DESTROY_DISTANCE))
+        if (Vector2.Distance(blockTrans.position, moveTarget) <= DESTROY_DISTANCE)
         {
             gameObject.SetActive(false);
         }

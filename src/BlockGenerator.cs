@@ -52,9 +52,9 @@ public class BlockGenerator : MonoBehaviour
     public void checkHaveToRespawn()
     {
         int movingMapTransY = (int) movingMapTrans.localPosition.y;
-        while (!latestSpawnY.Equals(-(movingMapTransY) + START_POINT_Y) && (movingMapTransY % 2).Equals(0))
+        while (!latestSpawnY.Equals(-movingMapTransY + START_POINT_Y) && (movingMapTransY % 2).Equals(0))
         {
-            spawn((latestSpawnY + NEXT_SPAWN));
+            spawn(latestSpawnY + NEXT_SPAWN);
             latestSpawnY += NEXT_SPAWN;
         }
     }
